@@ -60,6 +60,7 @@ public class Mouse : MonoBehaviour
     public void Start()
     {
         doggy = FindObjectOfType<Doggy>();
+        InitTrail();
         animator.SetBool(AnimShow, false);
         SetBleep(false);
     }
