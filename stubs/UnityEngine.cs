@@ -17,6 +17,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        internal bool started;
+        internal GameObject owner;
         public string name { get; set; }
         public HideFlags hideFlags { get; set; }
 
@@ -71,8 +73,12 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        internal bool started;
-        public GameObject gameObject { get; internal set; }
+        public GameObject gameObject
+        {
+            get => owner;
+            internal set => owner = value;
+        }
+
         public Transform transform => gameObject.transform;
 
         internal override bool Alive => !destroyed && gameObject.Alive;

@@ -100,6 +100,7 @@ public class JobTests : GameTest
         var time = WinNow();
         Assert.Equal("You found the mouse!", EndText);
         Assert.Equal(0, Time.timeScale);
+        Assert.False(Managers.MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(time, PlayerPrefs.GetFloat("HighScore"));
 
         var frozen = Time.time;
