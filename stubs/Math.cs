@@ -27,6 +27,8 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) =>
             vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
+
+        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public record struct Quaternion(float x, float y, float z, float w)

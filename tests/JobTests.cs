@@ -158,6 +158,15 @@ public class JobTests : GameTest
         Assert.True(Distance(mouse, Dog) > 1.8f);
 
         Assert.True(TurnInHalfASecond(true) - TurnInHalfASecond(false) > 15);
+
+        Load("Game");
+        var dugAway = new Vector3(1.5f, -0.05f, 2.5f);
+        var tile = TileUtility.GetTileAtPosition(dugAway);
+        tile.layers.ForEach(layer => layer.canDig = true);
+        while (tile.DigAway()) {}
+        Mouse.transform.position = dugAway;
+        Run(0.5f);
+        Assert.NotEqual(dugAway, Mouse.transform.position);
     }
 
     private static float TurnInHalfASecond(bool fenceAhead)

@@ -16,6 +16,10 @@ public class RuleTests : GameTest
         Assert.Null(TileUtility.GetTileAtPosition(new Vector3(7, 0, 0)));
         Assert.Null(TileUtility.GetTileAtPosition(new Vector3(20.5f, 0, 20.5f)));
         Assert.Equal(new Vector3(0.5f, 0, -1.5f), TileUtility.GetClosestTile(new Vector3(0.6f, 0, -1.3f)).transform.position);
+
+        Load("Menu");
+        Assert.Null(TileUtility.GetClosestTile(Vector3.zero));
+        Assert.Null(TileUtility.GetTileAtPosition(Vector3.zero));
     }
 
     [Fact]

@@ -144,9 +144,9 @@ public class Mouse : MonoBehaviour
         
         var facingRock = doggy.TileBeingDug && doggy.TileBeingDug == CurrentTile;
         
-        // Far from the dog, the mouse pops up and stays still. This reads CurrentTile without a
-        // null check, so the mouse must be over a tile.
-        if (diff.magnitude >= popupDistance && CurrentTile.layers[0].canDig)
+        // Far from the dog, the mouse pops up and stays still, unless its tile is dug away. This
+        // reads CurrentTile without a null check, so the mouse must be over a tile.
+        if (diff.magnitude >= popupDistance && CurrentTile.layers.Count > 0 && CurrentTile.layers[0].canDig)
         {
             facingRock = true;
             SetPopup(true);
@@ -190,7 +190,7 @@ public class Mouse : MonoBehaviour
                 transform.position += velocity * Time.deltaTime;
             }
                 
-            if (CurrentTile)
+            if (CurrentTile && CurrentTile.layers.Count > 0)
             {
                 var pos = transform.position;
                 // Keeps the mouse at or below -0.05 and at the current tile's surface, so it stays

@@ -70,7 +70,7 @@ public class Owner : TileWalker
         var angle = Mathf.DeltaAngle(currentDir, targetDir);
         var clampedAngle = Mathf.Clamp(angle, -turnSpeed, turnSpeed);
 
-        rigidbody.angularVelocity = new Vector3(0, clampedAngle, 0);
+        rigidbody.angularVelocity = new Vector3(0, clampedAngle * Mathf.Deg2Rad, 0);
     }
 
     public void OnTriggerEnter(Collider other)

@@ -14,9 +14,9 @@ static class TileUtility
     {
         get
         {
-            // Refills the cache when it is missing or its first tile has been destroyed, such as
-            // after a scene reload. An empty result would make tiles[0] throw.
-            if (tiles == null || !tiles[0])
+            // Refills the cache when it is missing, empty or its first tile has been destroyed,
+            // such as after a scene reload.
+            if (tiles == null || tiles.Length == 0 || !tiles[0])
                 tiles = Object.FindObjectsOfType<Tile>().Where(t => !t.locked).ToArray();
             return tiles;
         }
