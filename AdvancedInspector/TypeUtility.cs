@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace AdvancedInspector {
   public class TypeUtility {
@@ -11,7 +12,7 @@ namespace AdvancedInspector {
     /// means none.
     /// </summary>
     public static Type GetTypeByName(string name) {
-      var types = global::System.AppDomain.CurrentDomain.GetAssemblies().SelectMany(o => o.GetTypes());
+      var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(o => o.GetTypes());
       foreach (var type in types) {
         if (type.Name == name)
           return type;
@@ -20,9 +21,9 @@ namespace AdvancedInspector {
       return null;
     }
 
-    public static List<global::System.Reflection.FieldInfo> GetFields(Type type) {
-      List<global::System.Reflection.FieldInfo> fields = new List<global::System.Reflection.FieldInfo>();
-      global::System.Reflection.BindingFlags flags = global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Static | global::System.Reflection.BindingFlags.DeclaredOnly;
+    public static List<FieldInfo> GetFields(Type type) {
+      List<FieldInfo> fields = new List<FieldInfo>();
+      BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 
       while (type!=null) {
         // DeclaredOnly makes each class contribute only its own fields, so none repeat.
