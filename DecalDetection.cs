@@ -9,17 +9,17 @@ using Utilities;
 public class DecalDetection : MonoBehaviour
 {
     [Inspect]
-    private int numberOnDecalsDetected;
+    private int numberOfDecalsDetected;
 
     [Inspect]
-    public bool AnyDectected { get; private set; }
+    public bool AnyDetected { get; private set; }
 
     private void OnTriggerEnter(Collider decalCol)
     {
         if (decalCol.transform.CompareTag("Decal"))
         {
-            AnyDectected = true;
-            numberOnDecalsDetected++;
+            AnyDetected = true;
+            numberOfDecalsDetected++;
         }
     }
 
@@ -27,10 +27,10 @@ public class DecalDetection : MonoBehaviour
     {
         if (decalCol.transform.CompareTag("Decal"))
         {
-            numberOnDecalsDetected--;
+            numberOfDecalsDetected--;
             // Uses <= so an exit without a matching enter still clears the flag.
-            if(numberOnDecalsDetected <= 0)
-                AnyDectected = false;
+            if(numberOfDecalsDetected <= 0)
+                AnyDetected = false;
         }
     }
 }

@@ -72,7 +72,7 @@ public static class Program
         return $"t={Time.timeSinceLevelLoad:0.00} dog={Place(dog)} layers={(tile ? tile.layers.Count.ToString() : "-")} " +
                $"energy={dog.BoostEnergy:0.00} boosting={dog.Boosting} bar={barText} owner={Place(owner)} mouse={Place(mouse)} " +
                $"show={mouse.animator.GetBool(Animator.StringToHash("Show"))} bleeps={mouse.sonarBleep.playCount} " +
-               $"decal={dog.GetComponent<DecalDetection>().AnyDectected}" + (end ? $" end={end.text.text}" : "");
+               $"decal={dog.GetComponent<DecalDetection>().AnyDetected}" + (end ? $" end={end.text.text}" : "");
     }
 
     private static string Place(Component component)

@@ -233,7 +233,7 @@ public class JobTests : GameTest
         {
             Dog.transform.position = new Vector3(x, 0, Scenes.DecalPosition.z);
             Run(0.05f);
-            Assert.Equal(expected, detection.AnyDectected);
+            Assert.Equal(expected, detection.AnyDetected);
         }
     }
 }
