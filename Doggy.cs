@@ -79,7 +79,7 @@ public class Doggy : TileWalker
         // over the tile it digs.
         if(isDigging && TileBeingDug)
         {
-            dir = (TileBeingDug.transform.position - transform.position).normalized / 1f;
+            dir = (TileBeingDug.transform.position - transform.position).normalized;
             // Any digging or movement resets the sonar timer, so the mouse only bleeps after
             // sonarDelay seconds of standing still.
             lastBreakSonarTime = Time.time;

@@ -17,7 +17,7 @@ public class GridObject : MonoBehaviour
             return;
 
         transform.SetPositionAndRotation(
-        new Vector3(Mathf.Round(transform.position.x - 0.5f) + 0.5f, 0, Mathf.Round(transform.position.z - 0.5f) + 0.5f),
+        new Vector3(Mathf.Round(transform.position.x - Tile.TileSizeHalf) + Tile.TileSizeHalf, 0, Mathf.Round(transform.position.z - Tile.TileSizeHalf) + Tile.TileSizeHalf),
         Quaternion.Euler(0,Mathf.Round(transform.eulerAngles.y / 90f) * 90, 0));
     }
 }

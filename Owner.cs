@@ -82,7 +82,7 @@ public class Owner : TileWalker
         }
     }
 
-    public virtual void Update()
+    public override void Update()
     {
         base.Update();
         UpdateAnimations();

@@ -89,7 +89,6 @@ public class Tile : MonoBehaviour
         if (layers.Count == 0)
             return;
 
-        var layer = layers[0];
         var newEmission = digEffect.emission;
         newEmission.enabled = true;
     }
