@@ -142,13 +142,13 @@ public class Mouse : MonoBehaviour
 
         SetBleep(doggy.SonarEnabled && !animator.GetBool(AnimShow));
         
-        var facingRock = doggy.TileBeingDug && doggy.TileBeingDug == CurrentTile;
+        var holdStill = doggy.TileBeingDug && doggy.TileBeingDug == CurrentTile;
         
         // Far from the dog, the mouse pops up and stays still, unless its tile is dug away. This
         // reads CurrentTile without a null check, so the mouse must be over a tile.
         if (diff.magnitude >= popupDistance && CurrentTile.layers.Count > 0 && CurrentTile.layers[0].canDig)
         {
-            facingRock = true;
+            holdStill = true;
             SetPopup(true);
         }
         else
@@ -160,8 +160,8 @@ public class Mouse : MonoBehaviour
             var clampedAngle = Mathf.Clamp(angle, -maxTurnSpeedFlee, maxTurnSpeedFlee);
             // The flee turn is 1 at distance 0 and 0 at fleeDistance. At distance 1 with
             // fleeDistance 2, it turns at half the rate.
-            var dist = Mathf.InverseLerp(fleeDistance,0,diff.magnitude);
-            clampedAngle *= dist;
+            var fleeWeight = Mathf.InverseLerp(fleeDistance,0,diff.magnitude);
+            clampedAngle *= fleeWeight;
 
             transform.Rotate(0, clampedAngle * Time.deltaTime,0);
             
@@ -176,7 +176,7 @@ public class Mouse : MonoBehaviour
 
         
         
-        if(!facingRock)
+        if(!holdStill)
         {    
             // When both sides are blocked, the mouse backs off at three quarters of its speed.
             if (triggeredLeft && triggeredRight)
